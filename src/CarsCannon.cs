@@ -582,17 +582,16 @@ public class CarsCannon : MonoBehaviour {
 
 	public bool IsInQueueOrQueueIsFull (Car car)
 	{
-		// Returns true when the car is queued, and also when every slot is empty.
-		bool isNull = true;
+		// Returns true when the car is queued, and also when no slot is free.
+		bool isFull = true;
 		for (int i = 0; i < carsQueueCount; i++) {
-			if (carsQueue [i] != null) {
-				isNull = false;
-				if (car == carsQueue [i]) {
-					return true;
-				}
+			if (carsQueue [i] == null) {
+				isFull = false;
+			} else if (car == carsQueue [i]) {
+				return true;
 			}
 		}
-		return isNull;
+		return isFull;
 	}
 
 	Car GetFirstCarFromQueue ()
