@@ -15,7 +15,7 @@ namespace UnityEngine {
 
 		internal Num.Vector3 V => new Num.Vector3(x, y, z);
 		internal static Vector3 From(Num.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
-		public float magnitude => V.Length();
+		internal float magnitude => V.Length();
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => From(a.V + b.V);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => From(a.V - b.V);
@@ -46,7 +46,7 @@ namespace UnityEngine {
 		Num.Quaternion Q => new Num.Quaternion(x, y, z, w);
 		static Quaternion From(Num.Quaternion q) => new Quaternion(q.X, q.Y, q.Z, q.W);
 
-		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+		internal static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
 		// Degrees, turning about z, then x, then y.
 		public static Quaternion Euler(float x, float y, float z) => From(Num.Quaternion.CreateFromYawPitchRoll(y * Deg2Rad, x * Deg2Rad, z * Deg2Rad));
