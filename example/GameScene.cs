@@ -216,21 +216,25 @@ public class GameScene {
 		Engine.Step ();
 	}
 
-	// a button works only while its board shows
+	// a button works only while its board is the one on top
+	static bool OnTop (BoardManager.Board board)
+	{
+		return BoardManager.Instance.CurrentBoardIs (board) && BoardManager.Instance.boards [(int)board].isShown;
+	}
+
 	public bool Press (string button)
 	{
-		BoardManager boards = BoardManager.Instance;
 		switch (button) {
-		case "play" when boards.CurrentBoardIs (BoardManager.Board.mainMenu):
+		case "play" when OnTop (BoardManager.Board.mainMenu):
 			GameManager.Instance.Play ();
 			break;
-		case "continue" when boards.CurrentBoardIs (BoardManager.Board.continueGamePopup):
+		case "continue" when OnTop (BoardManager.Board.continueGamePopup):
 			GameManager.Instance.Continue ();
 			break;
-		case "restart" when boards.CurrentBoardIs (BoardManager.Board.continueGamePopup) || boards.CurrentBoardIs (BoardManager.Board.resultScreen):
+		case "restart" when OnTop (BoardManager.Board.continueGamePopup) || OnTop (BoardManager.Board.resultScreen):
 			GameManager.Instance.Restart ();
 			break;
-		case "bonus" when boards.CurrentBoardIs (BoardManager.Board.dailyBonus):
+		case "bonus" when OnTop (BoardManager.Board.dailyBonus):
 			DailyBonusManager.Instance.Collect ();
 			break;
 		default:
