@@ -86,7 +86,7 @@ public class BoardAnim : MonoBehaviour {
         }
 
         for (int i = 0; i < guiImageAnims.Length; i++) {
-            guiImageAnims[i].Hide();
+            guiImageAnims[i].HideImmediately();
         }
 
         for (int i = 0; i < controllsAnims.Length; i++) {

@@ -382,9 +382,9 @@ public class Car : MonoBehaviour {
 		float speed = 25;
 		do {
 			trans.position = Vector3.MoveTowards(trans.position, t.position, Time.unscaledDeltaTime * speed);
-			trans.rotation = Quaternion.Euler(Vector3.MoveTowards(trans.rotation.eulerAngles, 
-				t.rotation.eulerAngles, 
-				Time.unscaledDeltaTime * speed));
+			trans.rotation = Quaternion.RotateTowards(trans.rotation, 
+				t.rotation, 
+				Time.unscaledDeltaTime * speed);
 			yield return null;
 			if (state != State.lerpToTransformCorutine) yield break;
 		} while (Vector3.Distance(trans.position, t.position) > 0.1f);

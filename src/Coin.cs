@@ -124,6 +124,7 @@ public class Coin : MonoBehaviour {
 	public void Init (Vector3 pos, float rotY, bool _x10, int _chunkID, bool _getOnChunkEnd = false)
 	{
 		Awake ();
+		StopCoroutine ("PickUpCor");
 
 		getOnChunkEnd = _getOnChunkEnd;
 
@@ -193,7 +194,7 @@ public class Coin : MonoBehaviour {
 		StartCoroutine ("PickUpCor");
 
 		// The coin is free for reuse once its value is added, while its float-up animation still
-		// runs.
+		// runs; Init stops that animation.
 		used = false;
 	}
 

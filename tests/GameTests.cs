@@ -321,6 +321,12 @@ public class GameTests {
 		Assert.Equal (start + 1, Coins);
 		Engine.Run (0.1f);
 		Assert.Equal (start + 2, Coins);
+
+		// a coin placed again while its "+1" still rises stays in place
+		Coin rising = CoinsController.Instance.coins.First (c => c.gameObject.activeSelf && !c.used);
+		rising.Init (Platform (2).coinPointsX1 [0], false, 2);
+		Engine.Run (2f);
+		Assert.True (rising.gameObject.activeSelf);
 	}
 
 	[Fact]
