@@ -12,7 +12,7 @@ public class CarsCannon : MonoBehaviour {
 	public static CarsCannon Instance {
 		get {
 			if (instance == null) {
-				instance = FindObjectOfType (typeof(CarsCannon)) as CarsCannon;
+				instance = FindObjectOfType<CarsCannon> ();
 				if (instance == null) {
 					Debug.LogError ("[GalmeLor] CarsCannon not found!");
 				}
