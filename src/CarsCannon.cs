@@ -299,21 +299,21 @@ public class CarsCannon : MonoBehaviour {
 				// While a banner is shown, taps in the bottom 8% of the screen go to the banner
 				// and fire no car; on a 1920 px screen that is below y = 153.6.
 				if (!BannerController.Instance.BannerIsShown || Input.mousePosition.y > Screen.height * 0.08f) {
-					if (nextShowTime < Time.time) {
+					if (nextShotTime < Time.time) {
 						ShootCar ();
 					} else {
 						// A tap that lands inside the shot interval is not lost: it is postponed
 						// to the moment the interval ends, and earlier postponed shots are
 						// dropped.
 						CancelInvoke ("ShootCar");
-						Invoke ("ShootCar", nextShowTime - Time.time);
+						Invoke ("ShootCar", nextShotTime - Time.time);
 					}
 					return;
 				}
 			}
 			// Holding the button fires at most one car every shotInterval seconds, 0.15 s by
 			// default, about 6.7 cars a second.
-			if (Input.GetMouseButton (0) && nextShowTime < Time.time) {
+			if (Input.GetMouseButton (0) && nextShotTime < Time.time) {
 				if (!BannerController.Instance.BannerIsShown || Input.mousePosition.y > Screen.height * 0.08f) {
 					ShootCar ();
 					return;
@@ -326,7 +326,7 @@ public class CarsCannon : MonoBehaviour {
 		}
 	}
 
-	float nextShowTime;
+	float nextShotTime;
 	int parkedCars;
 
 	public int crashedCars;
@@ -337,7 +337,7 @@ public class CarsCannon : MonoBehaviour {
 	public void ShootCar ()
 	{
 		// The interval starts even when no parking place is free.
-		nextShowTime = Time.time + shotInterval;
+		nextShotTime = Time.time + shotInterval;
 
 		Transform parkingPlace = null;
 		try {
