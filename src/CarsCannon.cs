@@ -487,10 +487,8 @@ public class CarsCannon : MonoBehaviour {
 	{
 		float closestCarDistance = float.MaxValue;
 		int closestCarIndex = -1;
-		int c = 0;
 		for (int i = 0; i < buforLength; i++) {
 			if (carsBufor [i].waitForExit) {
-				c++;
 				var curDistance = Vector3.Distance (carsBufor [i].transform.position, pos);
 				if (curDistance < closestCarDistance) {
 					closestCarIndex = i;
@@ -533,12 +531,12 @@ public class CarsCannon : MonoBehaviour {
 
 	public Vector3 GetFinalCenterPos ()
 	{
-		Transform tmp = currentScenePrefabsManager.levelPlatforms [currentScenePrefabsManager.levelPlatforms.Length - 1].parking.currentHangar.transform;
+		Transform finalHangar = currentScenePrefabsManager.levelPlatforms [currentScenePrefabsManager.levelPlatforms.Length - 1].parking.currentHangar.transform;
 
-		Vector3 pos = tmp.position;
+		Vector3 pos = finalHangar.position;
 		pos.y += 15f;
 		// Gives a point 15 units above the final hangar and 14 units behind its facing direction.
-		pos -= tmp.forward * 14f;
+		pos -= finalHangar.forward * 14f;
 
 		return pos;
 	}
