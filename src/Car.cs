@@ -41,7 +41,7 @@ public class Car : MonoBehaviour {
 	public float driftAngleL = -30;
 
 	float lerpSpeed = 6;
-	Quaternion ident = Quaternion.Euler(0, 0, 0);
+	Quaternion ident = Quaternion.identity;
 
 	Quaternion bodyR = Quaternion.Euler(11, -90, 0);
 	Quaternion bodyL = Quaternion.Euler(-11, -90, 0);

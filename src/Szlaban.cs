@@ -16,6 +16,6 @@ public class Szlaban : MonoBehaviour {
 	public void Close ()
 	{
 		isOpen = false;
-		bar.localRotation = Quaternion.Euler (0, 0, 0);
+		bar.localRotation = Quaternion.identity;
 	}
 }

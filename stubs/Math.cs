@@ -46,7 +46,7 @@ namespace UnityEngine {
 		Num.Quaternion Q => new Num.Quaternion(x, y, z, w);
 		static Quaternion From(Num.Quaternion q) => new Quaternion(q.X, q.Y, q.Z, q.W);
 
-		internal static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
+		public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
 		// Degrees, turning about z, then x, then y.
 		public static Quaternion Euler(float x, float y, float z) => From(Num.Quaternion.CreateFromYawPitchRoll(y * Deg2Rad, x * Deg2Rad, z * Deg2Rad));
