@@ -46,7 +46,7 @@ public class BonusEffectController : MonoBehaviour {
 		factor += Time.unscaledDeltaTime * speed;
 		for (int i = 0; i < childs.Length; i++) {
 			// anims needs one curve per child.
-			childs[i].transform.localPosition = Vector3.Lerp(posL[i], posR[i], anims[i].Evaluate(factor));
+			childs[i].localPosition = Vector3.Lerp(posL[i], posR[i], anims[i].Evaluate(factor));
 		}
 
 		if (factor > 1) {
